@@ -11,8 +11,8 @@ using EvleDor.Excercises;
 namespace OpenTK_tutorial
 {
     /// <summary>
-    /// The window that forwards input and resize events to exercise 8 and draws the current
-    /// exercise each frame.
+    /// The window that runs one exercise, forwards input and resize events to it and draws it
+    /// each frame.
     /// </summary>
     public class Game : GameWindow
     {
@@ -22,11 +22,23 @@ namespace OpenTK_tutorial
         private double step = .5;
         private bool stepFlag = false;
 
+        private int excercise;
+        private OpenTK_tutorial.Excercises.Ex01.Excercise01 ex01;
+        private EvleDor.Excercises.Excercise02 ex02;
+        private EvleDor.Excercises.Excercise03 ex03;
+        private EvleDor.Excercises.Excercise04 ex04;
         private EvleDor.Excercises.Excercise08 ex08;
 
         private EvleDor.Excercises.BasicExcercise currentExcercise;
 
-        public Game(int width, int height, string title) : base(GameWindowSettings.Default, new NativeWindowSettings() { ClientSize = (width, height), Title = title }) { }
+        /// <summary>
+        /// excercise is the number, 1 to 8, of the exercise to run; each binds its own texture to
+        /// unit 0, so one runs at a time.
+        /// </summary>
+        public Game(int width, int height, string title, int excercise = 8) : base(GameWindowSettings.Default, new NativeWindowSettings() { ClientSize = (width, height), Title = title })
+        {
+            this.excercise = excercise;
+        }
 
         protected override void OnLoad()
         {
@@ -34,8 +46,18 @@ namespace OpenTK_tutorial
             base.OnLoad();
             GL.ClearColor(0.22f, 0.22f, 0.22f, 1.0f);
 
-            ex08 = new EvleDor.Excercises.Excercise08(base.ClientSize.X, base.ClientSize.Y);
-            currentExcercise = ex08;
+            int w = base.ClientSize.X, h = base.ClientSize.Y;
+            currentExcercise = excercise switch
+            {
+                1 => ex01 = new OpenTK_tutorial.Excercises.Ex01.Excercise01(w, h),
+                2 => ex02 = new EvleDor.Excercises.Excercise02(w, h),
+                3 => ex03 = new EvleDor.Excercises.Excercise03(w, h),
+                4 => ex04 = new EvleDor.Excercises.Excercise04(w, h),
+                5 => new EvleDor.Excercises.Excercise05(w, h),
+                6 => new EvleDor.Excercises.Excercise06(w, h),
+                7 => new EvleDor.Excercises.Excercise07(w, h),
+                _ => ex08 = new EvleDor.Excercises.Excercise08(w, h),
+            };
 
 
             // The orthographic size equals the client size in pixels, so one world unit is one
@@ -65,6 +87,23 @@ namespace OpenTK_tutorial
                 currentExcercise.Escape();
                 Close();
             }
+
+            // IsKeyPressed is true only on the frame the key goes down, so holding a key acts once.
+            if (KeyboardState.IsKeyPressed(Keys.Space))
+            {
+                ex01?.NextDemo();
+                ex04?.NextTiling();
+            }
+
+            if (KeyboardState.IsKeyPressed(Keys.R))
+            {
+                ex02?.ResetMaze();
+                ex03?.GenerateLife(20, 10, Math.Min(ClientSize.X / 10, ClientSize.Y / 20));
+            }
+
+            // The mouse goes to exercise 8 alone.
+            if (ex08 == null)
+                return;
 
             // IsButtonPressed is true only on the frame the button goes down, so selection happens
             // once per click. IsButtonDown then drives the drag on every frame.
@@ -97,6 +136,12 @@ namespace OpenTK_tutorial
             {
                 step = 0.5;
                 stepFlag = true;
+            }
+
+            if (stepFlag)
+            {
+                ex03?.NextLifeConfig();
+                stepFlag = false;
             }
 
             RenderScene();

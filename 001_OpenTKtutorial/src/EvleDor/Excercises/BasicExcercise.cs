@@ -34,7 +34,7 @@ namespace EvleDor.Excercises
             shader.Dispose();
         }
 
-        internal void ChangeSize(int x, int y)
+        public virtual void ChangeSize(int x, int y)
         {
             width = x;
             height = y;

@@ -22,6 +22,8 @@ namespace EvleDor.Excercises
             shader = new FlatShader("Shaders/flat_shader.vert", "Shaders/flat_shader.frag");
         }
 
+        public override void Draw(Matrix4 view, Matrix4 projection) => CreateMaze(view, projection);
+
         internal void CreateMaze(Matrix4 view, Matrix4 projection)
         {
             ClearImage();

@@ -32,10 +32,14 @@ namespace EvleDor.Excercises
             // The stored cellsize is not passed to GenerateNewLife.
             this.cellsize = cellsize;
             gol.GenerateNewLife( m, n);
+            gol.Initialize();
+            gol.Center();
         }
 
         
        
+        public override void Draw(Matrix4 view, Matrix4 projection) => DrawLife(view, projection);
+
         public void DrawLife(Matrix4 view, Matrix4 projection)
         {
             ClearImage();

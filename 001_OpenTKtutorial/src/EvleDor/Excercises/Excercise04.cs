@@ -14,6 +14,9 @@ namespace EvleDor.Excercises
     {
         TexturedSquare panel;
         Texture t;
+        Bitmap image;
+        // 0: the 12-gons, 1: the triangle fans, 2: the spiral.
+        int tiling = 0;
         
         public Excercise04(int width, int height) : base(width, height)
         {
@@ -25,11 +28,12 @@ namespace EvleDor.Excercises
         
         
         /// <summary>
-        /// This hides the base ChangeSize, so width and height fields are not updated. The texture
+        /// This overrides the base ChangeSize, so width and height fields are updated. The texture
         /// keeps its original pixel size and is stretched to the new size.
         /// </summary>
-        public void ChangeSize(int newW, int newH)
+        public override void ChangeSize(int newW, int newH)
         {
+            base.ChangeSize(newW, newH);
             panel.ScaleVector = new Vector3(newW, newH, 1);
             panel.Translation = new Vector3(-newW / 2f, -newH / 2f, 0);
         }
@@ -38,7 +42,7 @@ namespace EvleDor.Excercises
         private void InitializeTexture(int width, int height)
         {
             // The bitmap must be drawn before it is handed to Texture, which is bound to unit 0.
-            Bitmap image = new Bitmap(width, height);
+            image = new Bitmap(width, height);
             Graphics g = Graphics.FromImage(image);
             Example(g);
 
@@ -49,9 +53,22 @@ namespace EvleDor.Excercises
 
         private void Example(Graphics g)
         {
+            if (tiling == 0) new Syvelia.Excercises.Ex04.NGonTiling(image).Tile();
+            else if (tiling == 1) new Syvelia.Excercises.Ex04.TriangleTiling(image).Tile();
+            else new Syvelia.Excercises.Ex04.TriangleTiling(image).TileSpiral();
         }
 
-        public void Draw(Matrix4 view, Matrix4 projection)
+        /// <summary>
+        /// Draws the next tiling on the same bitmap and uploads it.
+        /// </summary>
+        public void NextTiling()
+        {
+            tiling = (tiling + 1) % 3;
+            Example(Graphics.FromImage(image));
+            t.UpdateTexture(image);
+        }
+
+        public override void Draw(Matrix4 view, Matrix4 projection)
         {
             ClearImage();
             ((TextureShader)shader).Use();

@@ -93,8 +93,9 @@ namespace EvleDor.Excercises
         /// The translation is half the new size, which keeps the panel centred on the origin. For
         /// example, 800x600 gives a translation of (-400, -300).
         /// </summary>
-        public void ChangeSize(int newW, int newH)
+        public override void ChangeSize(int newW, int newH)
         {
+            base.ChangeSize(newW, newH);
             panel.ScaleVector = new Vector3(newW, newH, 1);
             panel.Translation = new Vector3(-newW / 2f, -newH / 2f, 0);
         }
@@ -113,7 +114,7 @@ namespace EvleDor.Excercises
 
         }
 
-        public void Draw(Matrix4 view, Matrix4 projection)
+        public override void Draw(Matrix4 view, Matrix4 projection)
         {
             ClearImage();
 

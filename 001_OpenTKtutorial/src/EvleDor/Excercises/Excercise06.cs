@@ -27,16 +27,17 @@ namespace EvleDor.Excercises
             shader = new TextureShader("Shaders/tex_shader.vert", "Shaders/tex_shader.frag");
         }
 
-        public void ChangeSize(int newW, int newH)
+        public override void ChangeSize(int newW, int newH)
         {
+            base.ChangeSize(newW, newH);
             panel.ScaleVector = new Vector3(newW, newH, (int)1);
             panel.Translation = new Vector3(-newW / 2f, -newH / 2f, 0);
         }
 
         private void InitializeTexture(int width, int height)
         {
-            // This bitmap stays blank and is only uploaded as the panel texture. The text art goes
-            // to the console.
+            // The tile mosaic is drawn on this bitmap, which is uploaded as the panel texture. The
+            // text art goes to the console.
             Bitmap b = new Bitmap(width, height);
             int blockSize = 10;
 
@@ -56,6 +57,8 @@ namespace EvleDor.Excercises
 
             timer.Stop();
             Console.WriteLine("Elapsed={0}", timer.Elapsed);
+
+            TileLinearOptimization(b, blockSize);
 
             t = new Texture(b);
             t.Initialize(TextureUnit.Texture0);
@@ -321,7 +324,8 @@ namespace EvleDor.Excercises
             DirectoryInfo di = new DirectoryInfo(directoryPath);
             var files = di.GetFiles();
 
-            FileInfo[] aFiles = di.GetFiles();
+            // Sorted by name, as on Windows; Linux lists a folder in no set order.
+            FileInfo[] aFiles = di.GetFiles().OrderBy(f => f.Name, StringComparer.Ordinal).ToArray();
             List<Bitmap> bitmaps = new List<Bitmap>();
             for (int i = 0; i < aFiles.Length; i++)
             {
@@ -454,7 +458,7 @@ namespace EvleDor.Excercises
         }
 
 
-        public void Draw(Matrix4 view, Matrix4 projection)
+        public override void Draw(Matrix4 view, Matrix4 projection)
         {
             ClearImage();
 

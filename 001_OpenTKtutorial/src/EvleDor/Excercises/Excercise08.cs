@@ -27,8 +27,9 @@ namespace EvleDor.Excercises
             sw.Start();
         }
 
-        public void ChangeSize(int newW, int newH)
+        public override void ChangeSize(int newW, int newH)
         {
+            base.ChangeSize(newW, newH);
             panel.ScaleVector = new Vector3(newW, newH, 1);
             panel.Translation = new Vector3(-newW / 2f, -newH / 2f, 0);
         }

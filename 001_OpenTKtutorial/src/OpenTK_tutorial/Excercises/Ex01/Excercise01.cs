@@ -20,6 +20,7 @@ namespace OpenTK_tutorial.Excercises.Ex01
         float y = 0.0f;
         int stepX = 1;
         int stepY = 1;
+        bool squareDemo = false;
 
 
         public Excercise01(int width, int height) : base(width, height)
@@ -33,6 +34,26 @@ namespace OpenTK_tutorial.Excercises.Ex01
             shader = new FlatShader("Shaders/flat_shader.vert", "Shaders/flat_shader.frag");
         }
 
+
+        /// <summary>
+        /// Space switches between the two demos.
+        /// </summary>
+        public void NextDemo()
+        {
+            squareDemo = !squareDemo;
+        }
+
+        public override void Draw(Matrix4 view, Matrix4 projection)
+        {
+            if (squareDemo)
+                NextStepSquare(view, projection);
+            else
+            {
+                DrawingSandbox(view, projection);
+                // The square resumes where it stopped instead of jumping by the time it was hidden.
+                lastTime = shader.t.ElapsedMilliseconds;
+            }
+        }
 
         internal void DrawingSandbox(Matrix4 view, Matrix4 projection)
         {
