@@ -14,7 +14,7 @@ const float bayer[16] = float[](0.0, 8.0, 2.0, 10.0, 12.0, 4.0, 14.0, 6.0,
 void main()
 {
     float brightness = dot(texture(texture0, texCoord).rgb, vec3(0.2126, 0.7152, 0.0722));
-    ivec2 cell = (ivec2(gl_FragCoord.xy) + ivec2(int(time * 8.0))) % 4;
+    ivec2 cell = (ivec2(gl_FragCoord.xy) + ivec2(int(time * 8.0), 0)) % 4;
     float threshold = (bayer[cell.y * 4 + cell.x] + 0.5) / 16.0;
     outputColor = vec4(vec3(step(threshold, brightness)), 1.0);
 }

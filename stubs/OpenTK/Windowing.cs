@@ -73,8 +73,14 @@ namespace OpenTK.Windowing.GraphicsLibraryFramework
         // A key or button pressed and released between two polls still reads as pressed once.
         internal const int StickyKeys = 0x33002, StickyMouseButtons = 0x33003;
 
+        internal static string LastError()
+        {
+            GetError(out IntPtr description);
+            return Marshal.PtrToStringUTF8(description);
+        }
+
         [DllImport(Lib, EntryPoint = "glfwInit")] internal static extern int Init();
-        [DllImport(Lib, EntryPoint = "glfwTerminate")] internal static extern void Terminate();
+        [DllImport(Lib, EntryPoint = "glfwGetError")] internal static extern int GetError(out IntPtr description);
         [DllImport(Lib, EntryPoint = "glfwWindowHint")] internal static extern void WindowHint(int hint, int value);
         [DllImport(Lib, EntryPoint = "glfwCreateWindow")] internal static extern IntPtr CreateWindow(int width, int height, string title, IntPtr monitor, IntPtr share);
         [DllImport(Lib, EntryPoint = "glfwDestroyWindow")] internal static extern void DestroyWindow(IntPtr window);
@@ -117,14 +123,14 @@ namespace OpenTK.Windowing.Desktop
 
         public GameWindow(GameWindowSettings gameWindowSettings, NativeWindowSettings nativeWindowSettings)
         {
-            if (Glfw.Init() == 0) throw new InvalidOperationException("GLFW could not start: is there a display?");
+            if (Glfw.Init() == 0) throw new InvalidOperationException("GLFW could not start: " + Glfw.LastError());
             Glfw.WindowHint(Glfw.ContextVersionMajor, 3);
             Glfw.WindowHint(Glfw.ContextVersionMinor, 3);
             Glfw.WindowHint(Glfw.OpenGLProfile, Glfw.OpenGLCoreProfile);
             Glfw.WindowHint(Glfw.OpenGLForwardCompat, 1);
             window = Glfw.CreateWindow(nativeWindowSettings.ClientSize.X, nativeWindowSettings.ClientSize.Y,
                 nativeWindowSettings.Title, IntPtr.Zero, IntPtr.Zero);
-            if (window == IntPtr.Zero) throw new InvalidOperationException("GLFW could not open a window with an OpenGL 3.3 core context");
+            if (window == IntPtr.Zero) throw new InvalidOperationException("GLFW could not open a window with an OpenGL 3.3 core context: " + Glfw.LastError());
             Glfw.MakeContextCurrent(window);
             Glfw.SwapInterval(1);
             Glfw.SetInputMode(window, Glfw.StickyKeys, 1);
@@ -186,8 +192,8 @@ namespace OpenTK.Windowing.Desktop
 
         public void Dispose()
         {
+            // GLFW stays initialised for the rest of the process, for the next window.
             Glfw.DestroyWindow(window);
-            Glfw.Terminate();
         }
     }
 }

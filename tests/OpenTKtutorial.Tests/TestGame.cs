@@ -10,11 +10,18 @@ namespace OpenTKtutorial.Tests
     /// <summary>
     /// The program's window on one exercise; a test calls its frames one by one, as Run does.
     /// </summary>
-    internal sealed class TestGame : Game
+    internal sealed class TestGame : Game, IDisposable
     {
         public TestGame(int excercise) : base(800, 600, "Game window", excercise)
         {
             OnLoad();
+        }
+
+        /// <summary>Disposes the exercise's shader, as Esc does, then the window.</summary>
+        public new void Dispose()
+        {
+            Excercise<EvleDor.Excercises.BasicExcercise>().Escape();
+            base.Dispose();
         }
 
         public T Excercise<T>() => (T)typeof(Game)
