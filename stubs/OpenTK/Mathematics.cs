@@ -19,9 +19,9 @@ namespace OpenTK.Mathematics
 
     public struct Matrix4
     {
-        public Matrix4x4 Value;
+        private Matrix4x4 Value;
 
-        public Matrix4(Matrix4x4 value) { Value = value; }
+        private Matrix4(Matrix4x4 value) { Value = value; }
 
         public static readonly Matrix4 Identity = new(Matrix4x4.Identity);
 
