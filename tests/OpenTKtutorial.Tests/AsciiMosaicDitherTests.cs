@@ -136,8 +136,8 @@ namespace OpenTKtutorial.Tests
                 Greys(Path.Combine(input, "Lena.jpg"), ramp);
             }, () => Call("TileLinearOptimization", texture, 10));
 
-            // Block (row i, column j) lies at x = 10 i, y = 10 j.
-            int Tile(int i, int j) => (int)Math.Round(texture.GetPixel(i * 10 + 5, j * 10 + 5).R / 17.0);
+            // Block (row i, column j) lies at x = 10 j, y = 10 i.
+            int Tile(int i, int j) => (int)Math.Round(texture.GetPixel(j * 10 + 5, i * 10 + 5).R / 17.0);
             int[] upper = { 2, 3, 6, 7, 9, 11, 13, 15 }, lower = { 2, 3, 6, 7, 10, 11, 14, 15 };
             int[] leftOf = { 1, 3, 5, 7, 9, 11, 14, 15 }, rightOf = { 1, 3, 5, 7, 10, 11, 13, 15 };
             var used = new HashSet<int>();

@@ -43,8 +43,8 @@ namespace EvleDor.Excercises
         {
             // The bitmap must be drawn before it is handed to Texture, which is bound to unit 0.
             image = new Bitmap(width, height);
-            Graphics g = Graphics.FromImage(image);
-            Example(g);
+            using (Graphics g = Graphics.FromImage(image))
+                Example(g);
 
             t =new Texture(image);
             t.Initialize(TextureUnit.Texture0);
@@ -64,7 +64,8 @@ namespace EvleDor.Excercises
         public void NextTiling()
         {
             tiling = (tiling + 1) % 3;
-            Example(Graphics.FromImage(image));
+            using (Graphics g = Graphics.FromImage(image))
+                Example(g);
             t.UpdateTexture(image);
         }
 

@@ -70,7 +70,7 @@ namespace EvleDor.Excercises
         /// </summary>
         public static double[,] GetBlockBrightness(string filePath, int blockSize = 10)
         {
-            Bitmap image = (Bitmap)Bitmap.FromFile(filePath);
+            using Bitmap image = (Bitmap)Bitmap.FromFile(filePath);
 
             int numBlocksX = (int)Math.Ceiling((double)image.Width / blockSize);
             int numBlocksY = (int)Math.Ceiling((double)image.Height / blockSize);
@@ -258,7 +258,7 @@ namespace EvleDor.Excercises
 
             CpSolverStatus status = solver.Solve(model);
 
-            var g = Graphics.FromImage(texture);
+            using var g = Graphics.FromImage(texture);
             // Scaled by 0.2, the 50-pixel steps below become 10 pixels on the texture, which
             // matches a blockSize of 10.
             g.ScaleTransform(.2f, .2f);
@@ -276,9 +276,8 @@ namespace EvleDor.Excercises
 
                             if (solver.Value(varsCache[name]) == 1)
                             {
-                                // Here i is the row and j the column, so passing i as x and j as y
-                                // puts the image down transposed.
-                                g.DrawImage(bitmaps[c], i * 50, j * 50);
+                                // Here i is the row and j the column, so j is x and i is y.
+                                g.DrawImage(bitmaps[c], j * 50, i * 50);
                             }
 
                             cnt++;
@@ -290,6 +289,8 @@ namespace EvleDor.Excercises
             {
                 Console.WriteLine("No solution found.");
             }
+
+            foreach (var bitmap in bitmaps) bitmap.Dispose();
         }
 
         private double[] ComputeTileWeights(Bitmap[] tiles)

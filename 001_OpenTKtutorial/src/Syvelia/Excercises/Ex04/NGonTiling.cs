@@ -15,7 +15,7 @@ namespace Syvelia.Excercises.Ex04
         {
             ClearImage();
 
-            Matrix matrix = g.Transform.Clone();
+            using Matrix matrix = g.Transform.Clone();
             g.Clear(Color.GreenYellow);
 
             int ngonCount = 12;
@@ -33,12 +33,12 @@ namespace Syvelia.Excercises.Ex04
             // ngonCount being 12, because indices 9 and 10 must exist.
             int cellheight = Math.Abs(ngon[9].Y - ngon[10].Y);
 
-            Brush brush = new SolidBrush(Color.DarkRed);
-            Pen pen = new Pen(Color.Black, 2);
+            using Brush brush = new SolidBrush(Color.DarkRed);
+            using Pen pen = new Pen(Color.Black, 2);
 
             int iy = 0;
             int counter = 1;
-            Matrix mat = g.Transform.Clone();
+            using Matrix mat = g.Transform.Clone();
             // The loops continue past the bitmap edges by halfside so partial polygons still cover
             // the borders.
             while (iy < height + halfside)

@@ -18,7 +18,7 @@ namespace Syvelia.Excercises.Ex04
         {
             ClearImage();
 
-            Matrix matrix = g.Transform.Clone();
+            using Matrix matrix = g.Transform.Clone();
             g.TranslateTransform(width/2, height/2);
 
             int ngonCount = 8;
@@ -30,7 +30,7 @@ namespace Syvelia.Excercises.Ex04
             double tLen = Math.Cos(angle / 2 * Math.PI / 180d) * tHeight;
             double tSide = Math.Sin(angle / 2 * Math.PI / 180d) * tHeight;
 
-            Pen pen = new Pen(Color.White, 2);
+            using Pen pen = new Pen(Color.White, 2);
 
             for (int i = 0; i < ngonCount; i++)
             {
@@ -65,7 +65,7 @@ namespace Syvelia.Excercises.Ex04
         /// </summary>
         private List<Point[]> DrawReflectedTriangles(Point[] pts, double angle, double tSide, double tHeight, bool bottomOnly = false)
         {
-            Pen pen = new Pen(Color.White, 2);
+            using Pen pen = new Pen(Color.White, 2);
 
             //bigger triangle
             Point[] reflectedTrinagle = GetReflectedTriangle(pts, tHeight);
@@ -123,7 +123,7 @@ namespace Syvelia.Excercises.Ex04
         public void TileSpiral()
         {
             ClearImage();
-            Matrix matrix = g.Transform.Clone();
+            using Matrix matrix = g.Transform.Clone();
             g.TranslateTransform(width / 2, height / 2);
 
             int ngonCount = 8;
@@ -134,7 +134,7 @@ namespace Syvelia.Excercises.Ex04
             double tLen = Math.Cos(angle / 2 * Math.PI / 180d) * tHeight;
             double tSide = Math.Sin(angle / 2 * Math.PI / 180d) * tHeight;
 
-            Pen pen = new Pen(Color.White, 2);
+            using Pen pen = new Pen(Color.White, 2);
 
             for (int i = 0; i < ngonCount; i++)
             {

@@ -111,7 +111,7 @@ namespace Syvelia.Excercises.Ex05
 
             float startLen = 0.6f;
             
-            Pen pen = new Pen(Color.White, 15);
+            using Pen pen = new Pen(Color.White, 15);
             
 
             // On even rows, a strand end still at a corner is shortened by 60% of its length
