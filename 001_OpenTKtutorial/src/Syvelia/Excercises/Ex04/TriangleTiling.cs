@@ -41,16 +41,14 @@ namespace Syvelia.Excercises.Ex04
 
                 g.DrawPolygon(pen, ngon);
 
-                // Arguments are passed as tHeight then tLen, but the parameters are named tSide
-                // then tHeight, so these names do not match roles.
                 List<Point[]> list1 = DrawReflectedTriangles(ngon, angle, tHeight, tLen);
                 List<Point[]> list2 = DrawReflectedTriangles(list1[0], angle, tHeight, tLen);
                 List<Point[]> list3 = DrawReflectedTriangles(list1[1], angle, tHeight, tLen, true);
 
-                List<Point[]> list4 = DrawReflectedTriangles(list2[0], angle, tHeight, tLen);
-                List<Point[]> list5 = DrawReflectedTriangles(list2[1], angle, tHeight, tLen, true);
+                DrawReflectedTriangles(list2[0], angle, tHeight, tLen);
+                DrawReflectedTriangles(list2[1], angle, tHeight, tLen, true);
 
-                List<Point[]> list6 = DrawReflectedTriangles(list3[1], angle, tHeight, tLen, true);
+                DrawReflectedTriangles(list3[1], angle, tHeight, tLen, true);
 
                 // The angle 45 is exact for 8 sides. Other counts lose the fraction in the cast.
                 g.RotateTransform((int)angle);
@@ -63,16 +61,16 @@ namespace Syvelia.Excercises.Ex04
         /// Returns the top and bottom triangles so that callers can continue reflecting outward
         /// from them.
         /// </summary>
-        private List<Point[]> DrawReflectedTriangles(Point[] pts, double angle, double tSide, double tHeight, bool bottomOnly = false)
+        private List<Point[]> DrawReflectedTriangles(Point[] pts, double angle, double tHeight, double tLen, bool bottomOnly = false)
         {
             using Pen pen = new Pen(Color.White, 2);
 
             //bigger triangle
-            Point[] reflectedTrinagle = GetReflectedTriangle(pts, tHeight);
+            Point[] reflectedTrinagle = GetReflectedTriangle(pts, tLen);
                     
             //reflecting triangles
-            Point[] topTriangle = GetTopTriangle(pts, tSide, angle);
-            Point[] bottomTriangle = GetBottomTriangle(pts, tSide, angle);
+            Point[] topTriangle = GetTopTriangle(pts, tHeight, angle);
+            Point[] bottomTriangle = GetBottomTriangle(pts, tHeight, angle);
 
             g.DrawPolygon(pen, reflectedTrinagle);
 
@@ -87,9 +85,9 @@ namespace Syvelia.Excercises.Ex04
             return new List<Point[]> { topTriangle, bottomTriangle };
         }
 
-        private Point[] GetBottomTriangle(Point[] pts, double tSide, double angle)
+        private Point[] GetBottomTriangle(Point[] pts, double tHeight, double angle)
         {
-            double Xside = 2 * tSide;
+            double Xside = 2 * tHeight;
             double X = Math.Cos(angle / 2 * Math.PI / 180d) * (Xside);
             double Y = Math.Sin(angle / 2 * Math.PI / 180d) * (Xside);
             Point p1 = new Point((int)(pts[0].X + X), pts[0].Y);
@@ -100,9 +98,9 @@ namespace Syvelia.Excercises.Ex04
             return other;
         }
 
-        private Point[] GetTopTriangle(Point[] pts, double tSide, double angle)
+        private Point[] GetTopTriangle(Point[] pts, double tHeight, double angle)
         {
-            double Xside = 2 * tSide;
+            double Xside = 2 * tHeight;
             double X = Math.Cos(angle / 2 * Math.PI / 180d) * Xside;
             double Y = Math.Sin(angle / 2 * Math.PI / 180d) * Xside;
 
@@ -113,9 +111,9 @@ namespace Syvelia.Excercises.Ex04
 
             return top;
         }
-        private Point[] GetReflectedTriangle(Point[] pts, double v)
+        private Point[] GetReflectedTriangle(Point[] pts, double tLen)
         {
-            Point p = new Point((int)(pts[0].X + (2 * v)), pts[0].Y);
+            Point p = new Point((int)(pts[0].X + (2 * tLen)), pts[0].Y);
             Point[] reflectedTrinagle = new Point[] { p, pts[1], pts[2] };
             return reflectedTrinagle;
         }
@@ -149,10 +147,10 @@ namespace Syvelia.Excercises.Ex04
                 List<Point[]> list2 = DrawReflectedTriangles(list1[0], angle, tHeight, tLen);
                 List<Point[]> list3 = DrawReflectedTriangles(list1[1], angle, tHeight, tLen, true);
 
-                List<Point[]> list4 = DrawReflectedTriangles(list2[0], angle, tHeight, tLen);
-                List<Point[]> list5 = DrawReflectedTriangles(list2[1], angle, tHeight, tLen, true);
+                DrawReflectedTriangles(list2[0], angle, tHeight, tLen);
+                DrawReflectedTriangles(list2[1], angle, tHeight, tLen, true);
 
-                List<Point[]> list6 = DrawReflectedTriangles(list3[1], angle, tHeight, tLen, true);
+                DrawReflectedTriangles(list3[1], angle, tHeight, tLen, true);
 
                 g.RotateTransform((int)angle);
 
