@@ -108,19 +108,19 @@ namespace Excercises
 
         private List<Cell> GetUnvisitedNns(Cell c)
         {
-            var x = c.row - 1;
-            var x1 = c.row + 1;
-            var y = c.col + 1;
-            var y1 = c.col - 1;
+            var topRow = c.row - 1;
+            var bottomRow = c.row + 1;
+            var rightCol = c.col + 1;
+            var leftCol = c.col - 1;
             List<Cell> nn = new List<Cell>();
             
             
             // Each bounds check runs before its array access, so edge cells never index outside
             // the grid.
-            if (x >= 0 && !cells[x, c.col].visited) nn.Add(cells[x, c.col]);
-            if (x1 < cells.GetLength(0) && !cells[x1, c.col].visited) nn.Add(cells[x1, c.col]);
-            if (y < cells.GetLength(1) && !cells[c.row, y].visited) nn.Add(cells[c.row, y]);
-            if (y1 >= 0 && !cells[c.row, y1].visited) nn.Add(cells[c.row, y1]);
+            if (topRow >= 0 && !cells[topRow, c.col].visited) nn.Add(cells[topRow, c.col]);
+            if (bottomRow < cells.GetLength(0) && !cells[bottomRow, c.col].visited) nn.Add(cells[bottomRow, c.col]);
+            if (rightCol < cells.GetLength(1) && !cells[c.row, rightCol].visited) nn.Add(cells[c.row, rightCol]);
+            if (leftCol >= 0 && !cells[c.row, leftCol].visited) nn.Add(cells[c.row, leftCol]);
             
             return nn;
         }

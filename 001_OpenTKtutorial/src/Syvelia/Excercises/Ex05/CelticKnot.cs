@@ -18,16 +18,14 @@ namespace Syvelia.Excercises.Ex05
             int rows = 4;
             int cols = 5;
 
-            int levels = 80;
-            // The value 40 is the one that takes effect as the cell size in pixels.
-            levels = 40;
+            int cellsize = 40;
 
             CelticCellTeritary[,] cells = new CelticCellTeritary[rows * 2, cols * 2];//for four
             for (int i = 0; i < rows*2; i++)
             {
                 for (int j = 0; j < cols*2; j++)
                 {
-                    cells[i,j] = new CelticCellTeritary(i, j, levels);
+                    cells[i,j] = new CelticCellTeritary(i, j, cellsize);
                     // The left column and top row always have walls. The right and bottom edges
                     // are treated as walls by DrawCell.
                     if (j == 0) cells[i, j].wallW = true;
