@@ -28,7 +28,7 @@ namespace EvleDor.Excercises
         {
             ClearImage();
             var baseColor = new Vector3(242.0f / 255, 210.0f / 255, 4.0f / 255);
-            ((FlatShader)shader).Use();
+            shader.Use();
             ((FlatShader)shader).SetUniforms(view, projection, baseColor);
             mo.Draw(shader);
         }

@@ -43,7 +43,7 @@ namespace EvleDor.Excercises
         public void DrawLife(Matrix4 view, Matrix4 projection)
         {
             ClearImage();
-            ((FlatShader)shader).Use();
+            shader.Use();
             shader.SetUniforms(view, projection);
             gol.Draw(shader);
         }

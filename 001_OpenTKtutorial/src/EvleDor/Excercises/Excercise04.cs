@@ -72,7 +72,7 @@ namespace EvleDor.Excercises
         public override void Draw(Matrix4 view, Matrix4 projection)
         {
             ClearImage();
-            ((TextureShader)shader).Use();
+            shader.Use();
             shader.SetUniforms(view, projection);
             panel.Draw(shader);
         }

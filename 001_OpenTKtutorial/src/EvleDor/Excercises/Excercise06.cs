@@ -22,7 +22,7 @@ namespace EvleDor.Excercises
             InitializeTexture(width, height);
 
             panel = new TexturedSquare(new Vector3(-width / 2f, -height / 2f, 0),
-                new Vector3(), new Vector3(width, height, (int)1));
+                new Vector3(), new Vector3(width, height, 1));
             panel.Initialize();
             shader = new TextureShader("Shaders/tex_shader.vert", "Shaders/tex_shader.frag");
         }
@@ -30,7 +30,7 @@ namespace EvleDor.Excercises
         public override void ChangeSize(int newW, int newH)
         {
             base.ChangeSize(newW, newH);
-            panel.ScaleVector = new Vector3(newW, newH, (int)1);
+            panel.ScaleVector = new Vector3(newW, newH, 1);
             panel.Translation = new Vector3(-newW / 2f, -newH / 2f, 0);
         }
 
@@ -463,7 +463,7 @@ namespace EvleDor.Excercises
         {
             ClearImage();
 
-            ((TextureShader)shader).Use();
+            shader.Use();
             shader.SetUniforms(view, projection);
             panel.Draw(shader);
         }

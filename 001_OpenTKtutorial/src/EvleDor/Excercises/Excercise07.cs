@@ -45,7 +45,7 @@ namespace EvleDor.Excercises
         {
             ClearImage();
 
-            ((TextureShader)shader).Use();
+            shader.Use();
             // Elapsed milliseconds divided by 1000 give seconds since construction, as a float.
             // For example, 2500 ms gives 2.5.
             shader.SetFloatUniform("time", (float)sw.ElapsedMilliseconds / 1000);

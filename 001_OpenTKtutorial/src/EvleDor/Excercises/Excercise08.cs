@@ -74,7 +74,7 @@ namespace EvleDor.Excercises
         {
             ClearImage();
 
-            ((TextureShader)shader).Use();
+            shader.Use();
             shader.SetUniforms(view, projection);
             panel.Draw(shader);
         }

@@ -58,7 +58,7 @@ namespace OpenTK_tutorial.Excercises.Ex01
         internal void DrawingSandbox(Matrix4 view, Matrix4 projection)
         {
             ClearImage();
-            ((FlatShader)shader).Use();
+            shader.Use();
             ((FlatShader)shader).SetUniforms(view, projection, new Vector3(0, 1, 0));
             tri.Draw(shader);
         }
@@ -81,7 +81,7 @@ namespace OpenTK_tutorial.Excercises.Ex01
             y += stepY*deltaT*0.1f;
                
             sq.Translation = new Vector3(x, y, 0);
-            ((FlatShader)shader).Use();
+            shader.Use();
             ((FlatShader)shader).SetUniforms(view, projection, new Vector3(0, 1, 0));
             sq.Draw(shader);
         }

@@ -99,18 +99,18 @@ namespace Syvelia.Excercises.Ex08
             {
                 for (int j = 1; j < (NUMBER_OF_CELLS - 1); j++)
                 {
-                    g.FillEllipse(Brushes.White, new Rectangle((int)grid[i, j].X - 5, (int)grid[i, j].Y - 5, 10, 10));
+                    g.FillEllipse(Brushes.White, new Rectangle(grid[i, j].X - 5, grid[i, j].Y - 5, 10, 10));
                     g.DrawLine(Pens.White, grid[i, j].X, grid[i, j].Y, grid[i, j + 1].X, grid[i, j + 1].Y);
                     g.DrawLine(Pens.White, grid[i, j].X, grid[i, j].Y, grid[i + 1, j].X, grid[i + 1, j].Y);
                 }
             }
             //zunanji vertikalen rob
-            g.FillEllipse(Brushes.White, new Rectangle((int)grid[NUMBER_OF_CELLS - 1, NUMBER_OF_CELLS - 1].X - 5, (int)grid[NUMBER_OF_CELLS - 1, NUMBER_OF_CELLS - 1].Y - 5, 10, 10));
+            g.FillEllipse(Brushes.White, new Rectangle(grid[NUMBER_OF_CELLS - 1, NUMBER_OF_CELLS - 1].X - 5, grid[NUMBER_OF_CELLS - 1, NUMBER_OF_CELLS - 1].Y - 5, 10, 10));
             for (int i = 1; i < NUMBER_OF_CELLS - 1; i++)
             {
                 //zunanji horizontalen rob
-                g.FillEllipse(Brushes.White, new Rectangle((int)grid[NUMBER_OF_CELLS - 1, i].X - 5, (int)grid[NUMBER_OF_CELLS - 1, i].Y - 5, 10, 10));
-                g.FillEllipse(Brushes.White, new Rectangle((int)grid[i, NUMBER_OF_CELLS-1].X - 5, (int)grid[i, NUMBER_OF_CELLS - 1].Y - 5, 10, 10));
+                g.FillEllipse(Brushes.White, new Rectangle(grid[NUMBER_OF_CELLS - 1, i].X - 5, grid[NUMBER_OF_CELLS - 1, i].Y - 5, 10, 10));
+                g.FillEllipse(Brushes.White, new Rectangle(grid[i, NUMBER_OF_CELLS-1].X - 5, grid[i, NUMBER_OF_CELLS - 1].Y - 5, 10, 10));
 
                 g.DrawLine(Pens.White, grid[NUMBER_OF_CELLS - 1, i].X, grid[NUMBER_OF_CELLS - 1, i].Y, grid[NUMBER_OF_CELLS - 1, i + 1].X, grid[NUMBER_OF_CELLS - 1, i + 1].Y);
                 g.DrawLine(Pens.White, grid[i, NUMBER_OF_CELLS - 1].X, grid[i, NUMBER_OF_CELLS - 1].Y, grid[i + 1, NUMBER_OF_CELLS - 1].X, grid[i + 1, NUMBER_OF_CELLS - 1].Y);
