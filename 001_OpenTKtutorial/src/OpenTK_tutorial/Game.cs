@@ -109,19 +109,16 @@ namespace OpenTK_tutorial
             // once per click. IsButtonDown then drives the drag on every frame.
             if (MouseState.IsButtonPressed(MouseButton.Left))
             {
-                Vector2 newLoc = MouseState.Position;
-                ex08.MouseClicked(newLoc);
+                ex08.MouseClicked(MouseState.Position);
             }
 
             if (MouseState.IsButtonDown(MouseButton.Left))
             {
-                Vector2 newLoc = MouseState.Position;
-                ex08.MouseMove(newLoc);
+                ex08.MouseMove(MouseState.Position);
             }
 
             if (MouseState.IsButtonReleased(MouseButton.Left))
             {
-                Vector2 mousePos = MouseState.Position;
                 ex08.MouseUp();
             }
         }

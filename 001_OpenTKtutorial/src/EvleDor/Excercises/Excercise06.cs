@@ -265,7 +265,6 @@ namespace EvleDor.Excercises
 
             if (status == CpSolverStatus.Feasible || status == CpSolverStatus.Optimal)
             {
-                var cnt = 0;
                 for (var i = 0; i < brightnesses.GetLength(0); i++)
                 {
                     for (var j = 0; j < brightnesses.GetLength(1); j++)
@@ -279,8 +278,6 @@ namespace EvleDor.Excercises
                                 // Here i is the row and j the column, so j is x and i is y.
                                 g.DrawImage(bitmaps[c], j * 50, i * 50);
                             }
-
-                            cnt++;
                         }
                     }
                 }
@@ -323,8 +320,6 @@ namespace EvleDor.Excercises
         {
             string directoryPath = "./Input/Tiles/";
             DirectoryInfo di = new DirectoryInfo(directoryPath);
-            var files = di.GetFiles();
-
             // Sorted by name, as on Windows; Linux lists a folder in no set order.
             FileInfo[] aFiles = di.GetFiles().OrderBy(f => f.Name, StringComparer.Ordinal).ToArray();
             List<Bitmap> bitmaps = new List<Bitmap>();

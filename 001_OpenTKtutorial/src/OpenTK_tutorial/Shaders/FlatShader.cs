@@ -15,7 +15,6 @@ namespace OpenTK_tutorial.Shaders
         /// </summary>
         internal virtual void SetUniforms(Matrix4 view, Matrix4 projection, Vector3 color)
         {
-            var time = t.ElapsedMilliseconds;
             int vColorLocation = GL.GetUniformLocation(Handle, "baseColor");
             GL.Uniform3(vColorLocation, color);
             base.SetUniforms(view, projection);

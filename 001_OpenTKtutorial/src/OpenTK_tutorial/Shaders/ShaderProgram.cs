@@ -31,11 +31,9 @@ namespace OpenTK_tutorial.Shaders
             rotate = Matrix4.CreateRotationX(0);
             translate = Matrix4.CreateTranslation(0, 0, 0);
             // 1. load the shader source code
-            string shaderPath = vertexPath;
             // File.ReadAllText throws if either path is missing, before any GL object is created.
-            var VertexShaderSource = File.ReadAllText(shaderPath);
-            shaderPath = fragmentPath;
-            var FragmentShaderSource = File.ReadAllText(shaderPath);
+            var VertexShaderSource = File.ReadAllText(vertexPath);
+            var FragmentShaderSource = File.ReadAllText(fragmentPath);
 
             // 2. create the shaders
             CreateShaders(VertexShaderSource, FragmentShaderSource);
