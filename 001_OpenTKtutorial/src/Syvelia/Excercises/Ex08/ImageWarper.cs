@@ -198,8 +198,7 @@ namespace Syvelia.Excercises.Ex08
                 {
                      dx = startPoint.X - grid[i, j].X;
                      dy = startPoint.Y - grid[i, j].Y;
-                    // 25 is the squared 5-pixel pick radius.
-                    if ((dx * dx + dy * dy) < 25)
+                    if ((dx * dx + dy * dy) < MAX_DISTANCE * MAX_DISTANCE)
                     {
                         isSelected = true;
                         selectedPoint = new Point(i, j);
